@@ -161,7 +161,7 @@ public class TitleSceneController : MonoBehaviour
     //检测音效的开关
     void CheckSound()
     {
-        if(PlayerPrefsController.Instance.bgMusicState == BackgroundMusicState.State_MusicClose)
+        if(PlayerPrefsController.Instance.bgMusicState == AudioState.turnOff)
         {
             m_tSoundTransform.GetComponent<tk2dSlicedSprite>().SetSprite("title_icon_speaker_off");
         }
