@@ -62,7 +62,7 @@ public static class Program
         var parts = new List<string> { indent + shown.name + " " + shown.transform.position };
         foreach (var part in shown.GetComponents<Component>())
         {
-            if (part is tk2dBaseSprite sprite) parts.Add((sprite.spriteName == null ? "" : "sprite " + sprite.spriteName + " ") + "alpha " + sprite.color.a);
+            if (part is tk2dBaseSprite sprite) parts.Add((sprite.spriteName == null ? "" : "sprite " + sprite.spriteName + " ") + "alpha " + Vector3.Round(sprite.color.a));
             if (part is tk2dSpriteAnimator animator) parts.Add("anim " + animator.clipName + (animator.Playing ? "" : " stopped"));
             if (part is tk2dTextMesh text) parts.Add("text " + text.text);
             if (part is AudioSource audio) parts.Add("clip " + audio.clip?.name + " volume " + audio.volume + (audio.isPlaying ? " playing" : ""));

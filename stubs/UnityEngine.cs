@@ -502,7 +502,10 @@ namespace UnityEngine
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static float Distance(Vector3 a, Vector3 b) => (float)Math.Sqrt((a.x - b.x) * (a.x - b.x) + (a.y - b.y) * (a.y - b.y) + (a.z - b.z) * (a.z - b.z));
-        public override string ToString() => "(" + x + ", " + y + ", " + z + ")";
+        public override string ToString() => "(" + Round(x) + ", " + Round(y) + ", " + Round(z) + ")";
+
+        /// <summary>Two places, as Unity prints a vector; adding 0 turns -0 into 0.</summary>
+        public static float Round(float value) => MathF.Round(value, 2) + 0f;
     }
 
     public struct Color
