@@ -63,6 +63,7 @@ public class RoundTests : GameTest
         Assert.True(Active("GameScene"));
         Assert.False(Active("TitleScene"));
         Assert.Equal("0人", Find<tk2dTextMesh>("NumText").text);
+        Assert.Equal(400 + 88, Y("NumText"));
         Assert.Contains("play game_music at 0.4", Output);
         Assert.Equal(21, Pooled<EnemyController>().Count);
         Assert.Equal(10, Pooled<GhostController>().Count);
