@@ -90,11 +90,10 @@ namespace UnityEngine
         {
             if (active == value) return;
             bool was = activeInHierarchy;
-            var scripts = ActiveScripts().ToList();
             active = value;
             if (was == activeInHierarchy) return;
             if (value) Enable();
-            else foreach (var script in scripts) script.Send("OnDisable");
+            else foreach (var script in ActiveScripts().ToList()) script.Send("OnDisable");
         }
 
         public static GameObject Find(string name) => Host.objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
