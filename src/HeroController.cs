@@ -282,7 +282,12 @@ public class HeroController : MonoBehaviour
     void HandleInvincible()
     {
         // Invincible runs at double speed, so m_fHMoveSpeed 5 gives 10 per frame. It lasts
-        // m_fGhostTime seconds from HeroInvincible and then falls back to Dribble.
+        // m_fGhostTime seconds from HeroInvincible and then falls back to Dribble. A pause holds the
+        // hero in place, still invincible, until play resumes.
+        if (GameSceneController.Instance.m_GameState == GameState.State_Pause)
+        {
+            return;
+        }
         m_fMoveSpeed = m_fHMoveSpeed*2.0f;
         HeroHorMove();
 

@@ -278,8 +278,12 @@ public class RoundTests : GameTest
         Assert.False(Active("PauseLayer"));
         Assert.All(moving.Zip(before), p => Assert.NotEqual(p.Second, p.First.localPosition.ToString()));
 
-        Run("key Escape", "frames 1");
+        Run("menu Hero HeroInvincible", "key Escape", "frames 1");
         Assert.Equal(GameState.State_Pause, Game.m_GameState);
+        float hero = X("Hero");
+        Run("frames 10");
+        Assert.Equal(hero, X("Hero"));
+        Assert.Equal(HeroState.State_Invincible, Hero.m_HeroState);
         Assert.False(Host.quitRequested);
 
         Run("click TitleButton");
