@@ -130,10 +130,11 @@ public class EnemyController : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Touching another enemy makes this one steer away from it.
+	/// Touching another enemy makes this one steer away from it, unless it can no longer move
+	/// sideways (passed or knocked).
 	/// </summary>
 	void OnTriggerEnter(Collider other){
-		if(other.tag == "Enemy"){
+		if(other.tag == "Enemy" && m_fEnemyHorSpeedX != 0){
 			m_tCollideEnemyTransform = other.transform;
 			
 			SetEnemyState(EnemyState.State_Getaway);
@@ -231,7 +232,12 @@ public class EnemyController : MonoBehaviour {
 	}
 	private void HandleEnemyKnock(){
 		
-		if(GameSceneController.Instance.m_GameState == GameState.State_Pause || GameSceneController.Instance.m_GameState == GameState.State_Over){
+		// A pause holds it as it is; going idle would make it chase the hero and count as passed
+		// on resume.
+		if(GameSceneController.Instance.m_GameState == GameState.State_Pause){
+			return;
+		}
+		if(GameSceneController.Instance.m_GameState == GameState.State_Over){
 			m_fEnemyVerSpeedY = 0;
 			SetEnemyState(EnemyState.State_Idle);
 		}
@@ -278,7 +284,12 @@ public class EnemyController : MonoBehaviour {
 		
 	}
 	private void HandleEnemyOver(){
-		if(GameSceneController.Instance.m_GameState == GameState.State_Pause || GameSceneController.Instance.m_GameState == GameState.State_Over){
+		// A pause holds it as it is; going idle would make it chase the hero and count as passed
+		// on resume.
+		if(GameSceneController.Instance.m_GameState == GameState.State_Pause){
+			return;
+		}
+		if(GameSceneController.Instance.m_GameState == GameState.State_Over){
 			m_fEnemyVerSpeedY = 0;
 			SetEnemyState(EnemyState.State_Idle);
 		}

@@ -119,9 +119,11 @@ public class RoundTests : GameTest
         Assert.Equal("1人", Find<tk2dTextMesh>("NumText").text);
         Assert.True(enemy.transform.localPosition.y < Hero.transform.localPosition.y);
 
+        Run("click PauseButton", "frames 2", "click ResumeButton");
         var last = Factory.m_tLastEnemyTransform;
         Dribble(200, () => !enemy.gameObject.activeSelf);
         Assert.Contains(enemy.transform, Factory.m_qEnemyFactoryQueue);
+        Assert.Equal("1人", Find<tk2dTextMesh>("NumText").text);
         Assert.True(Factory.m_tLastEnemyTransform.localPosition.y > last.localPosition.y + 200);
     }
 
@@ -138,6 +140,15 @@ public class RoundTests : GameTest
         Assert.Equal(EnemyState.State_Getaway, enemies[1].m_EnemyState);
         Run("frames 15");
         Assert.True(enemies[1].transform.localPosition.x - enemies[0].transform.localPosition.x >= 80);
+
+        // Two passed enemies no longer move sideways: touching, they fall on to be recycled.
+        Place(enemies[2], -200, -500);
+        Place(enemies[3], -130, -500);
+        Run("frames 4");
+        Assert.Equal(EnemyState.State_Over, enemies[3].m_EnemyState);
+        enemies[3].transform.localPosition = enemies[2].transform.localPosition;
+        Run("frames 30");
+        Assert.False(enemies[2].gameObject.activeSelf);
     }
 
     [Fact]
