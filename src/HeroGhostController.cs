@@ -66,6 +66,8 @@ public class HeroGhostController : MonoBehaviour
             return;
         }
 
+        // A fade left from the last pickup would hide this ghost, so it stops first.
+        StopAllCoroutines();
         //开启协程播放残影动画   
         StartCoroutine(PlayHeroGhost());
     }

@@ -200,6 +200,8 @@ namespace UnityEngine
             return coroutine;
         }
 
+        public void StopAllCoroutines() => Host.coroutines.RemoveAll(c => c.owner == this);
+
         internal void Enable()
         {
             if (!awoken)
@@ -229,7 +231,7 @@ namespace UnityEngine
 
     public sealed class Coroutine
     {
-        readonly MonoBehaviour owner;
+        internal readonly MonoBehaviour owner;
         readonly IEnumerator routine;
         int frame;
         float resumeAt;
