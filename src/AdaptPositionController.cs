@@ -7,13 +7,13 @@ public class AdaptPositionController : MonoBehaviour {
 	void Start () {
 		// Vertical offset, in 640-wide design units, between the real screen and a 640x960 layout.
 		// A 640x1136 screen gives (1136 - 960) * 0.5 = 88.
-		float iHeightOffset = (Screen.height * (640f / Screen.width)- 960f) * 0.5f;
+		float fHeightOffset = (Screen.height * (640f / Screen.width)- 960f) * 0.5f;
 		// Moves the object toward the top edge for Adapt_UP and toward the bottom edge for any
 		// other direction.
-		transform.localPosition += new Vector3(0, iHeightOffset, 0) * CheckDiection();	
+		transform.localPosition += new Vector3(0, fHeightOffset, 0) * CheckDirection();	
 	}
 	
-	private int CheckDiection(){
+	private int CheckDirection(){
 		if(m_direction == AdaptDirection.Adapt_UP){
 			return 1;			
 		}else{
