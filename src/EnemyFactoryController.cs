@@ -56,10 +56,10 @@ public class EnemyFactoryController : MonoBehaviour
 		// up front.
 		for(int i = 0; i < 21; i++)
 		{
-			Transform newEnemytTransform = (Transform)Instantiate(m_tEnemyPrefab);
-			newEnemytTransform.parent = this.transform;
-			m_qEnemyFactoryQueue.Enqueue(newEnemytTransform);
-			newEnemytTransform.gameObject.SetActive(false);
+			Transform newEnemyTransform = (Transform)Instantiate(m_tEnemyPrefab);
+			newEnemyTransform.parent = this.transform;
+			m_qEnemyFactoryQueue.Enqueue(newEnemyTransform);
+			newEnemyTransform.gameObject.SetActive(false);
 		}
 
 		for(int i = 0; i < 10; i++)
@@ -99,11 +99,11 @@ public class EnemyFactoryController : MonoBehaviour
 		{				
 			// Unity's integer Random.Range excludes its maximum, so this is always 2: each opening
 			// row sits two line distances above the last one.
-			int _degree = Random.Range(2, 3);
+			int degree = Random.Range(2, 3);
 
-			m_fCurrentLinePosition += _degree * m_fLineDistance;
+			m_fCurrentLinePosition += degree * m_fLineDistance;
 
-			ProduceEnemy(_degree);			
+			ProduceEnemy(degree);			
 		}
 	}
 
