@@ -43,7 +43,7 @@ public class IslandLayerController : MonoBehaviour
     //MonoBehaviour
     void Start()
     {
-        // Origins are captured in Start, so calling Initland before Start would move all islands
+        // Origins are captured in Start, so calling InitIsland before Start would move all islands
         // to the zero vector.
         m_vIsland0OriginPosition = m_tIsland0Transform.localPosition;
         m_vIsland1OriginPosition = m_tIsland1Transform.localPosition;
@@ -51,7 +51,7 @@ public class IslandLayerController : MonoBehaviour
     }
 
     //初始化岛根节点
-    public void Initland()
+    public void InitIsland()
     {
         // Island 0 can be deactivated by its IslandVMove once it scrolls off, so it is re-enabled
         // before the reset.
@@ -90,7 +90,7 @@ public class IslandLayerController : MonoBehaviour
     //当前岛链状态为准备状态
     void HandleIslandLayerReady()
     {
-        Initland();
+        InitIsland();
         //岛链Layer准备工作完毕进入空闲状态
         SetIslandLayerState(IslandLayerState.State_Idle);
     }
