@@ -3,11 +3,8 @@ using UnityEngine;
 public class UmengController : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
-		string umengkey = null;
-		string caharid = "YOUR_UMENG_APP_KEY";
-		umengkey="androidmarket"; 
 		// Analytics start with the app key first and the fixed "androidmarket" channel second.
-		Umeng.Analytics.StartWithAppKeyAndChannelId(caharid,umengkey);
+		Umeng.Analytics.StartWithAppKeyAndChannelId("YOUR_UMENG_APP_KEY","androidmarket");
 		Umeng.GA.StartLevel("Game");
 	}
 	
